@@ -55,8 +55,8 @@ namespace VoicePicker
             if (_started) return;
             _started = true;
 
-            // Only failures raised before RunAllAsync first yields are caught here. Its task is
-            // discarded, so later exceptions never reach this block.
+            // RunAllAsync reports its own failures. Its task is discarded, so none of them reaches
+            // this block.
             try
             {
                 // Built from LocalApplicationData plus "Temp", not from Path.GetTempPath(), so
@@ -191,6 +191,17 @@ namespace VoicePicker
                 // Reached only if every job finished without throwing.
                 _allDone = true;
                 btnClose.Text = "Continuar";
+            }
+            catch (Exception ex)
+            {
+                // The task is discarded by the caller, so a job that throws is reported here.
+                Logger.WriteLogLine("ERROR", $"[Downloader] Excepción al descargar voces: {ex.Message}");
+                MessageBox.Show(
+                    $"Error al descargar voces: {ex.Message}",
+                    "RenmeRix",
+                    MessageBoxButtons.OK,
+                    MessageBoxIcon.Error
+                );
             }
             finally
             {
