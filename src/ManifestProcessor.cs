@@ -33,7 +33,7 @@ namespace VoicePicker
                     throw new FormatException($"línea {i + 1}: se esperaban VozId|Idioma|Usuario|Contraseña|CarpetaDestino");
                 jobs.Add(new VoiceJob
                 {
-                    Tipo = lines[i],
+                    OriginalLine = lines[i],
                     VozId = f[0],
                     Language = f[1],
                     Username = f[2],

@@ -13,7 +13,7 @@ namespace VoicePicker
         /// <summary>
         /// Línea original completa del .txt (por si se necesita).
         /// </summary>
-        public string Tipo { get; set; }
+        public string OriginalLine { get; set; }
 
         /// <summary>
         /// Identificador de la voz.

@@ -16,7 +16,7 @@ namespace VoicePicker.Tests
             File.WriteAllLines(path, new[] { "vz_eus_miren|eus|ana|pw1|/tmp/a|Miren Etxea", "  ", "vz_spa_lucia|spa|bea|pw2|/tmp/b" });
 
             var jobs = ManifestProcessor.LoadJobsFromSelectedFile(path)
-                .Select(j => string.Join(";", j.Tipo, j.VozId, j.Language, j.Username, j.Password, j.DestDir, j.Izena, j.Status, j.Progress));
+                .Select(j => string.Join(";", j.OriginalLine, j.VozId, j.Language, j.Username, j.Password, j.DestDir, j.Izena, j.Status, j.Progress));
 
             Assert.Equal(new[]
             {
