@@ -233,7 +233,7 @@ namespace VoicePicker
         /// <summary>
         /// Try to launch MakeVoice.exe using the path helper. Log and inform via MessageBox on failure.
         /// </summary>
-        private void LaunchMakeVoicesAndClose()
+        private void LaunchMakeVoices()
         {
             try
             {
@@ -288,7 +288,7 @@ namespace VoicePicker
             try
             {
                 // Extra guard so closing the form never throws from the launch attempt.
-                LaunchMakeVoicesAndClose();
+                LaunchMakeVoices();
             }
             catch (Exception ex)
             {
